@@ -82,10 +82,10 @@ namespace DisplayBaseItems
             {
                 // insert code for XOR OFFSET drawing
 
-                int theColour = LineColor.ToArgb();
-                // Inverts the colour and keeps only the low 24 bits, dropping alpha. For example,
-                // Color.Red gives ToArgb 0xFFFF0000, ~ gives 0x0000FFFF, and the mask leaves
-                // 0x00FFFF.
+                int theColour = ColorTranslator.ToWin32(LineColor);
+                // Inverts the native colour value and keeps only the low 24 bits. For example,
+                // Color.Red gives ToWin32 0x0000FF, ~ gives 0xFFFFFF00, and the mask leaves
+                // 0xFFFF00.
                 theColour = (~theColour) & 0xffffff;
                 m_gdiPen = CreatePen(PenStyle, 1, theColour);
 
@@ -134,13 +134,13 @@ namespace DisplayBaseItems
         {
             set
             {
-                LinePenColor = value.ToArgb();
+                LinePenColor = ColorTranslator.ToWin32(value);
                 // Stores the value in the same inverted 24-bit form that StartDrawGroup computes.
                 LinePenColor = (~LinePenColor) & 0xffffff;
             }
             get
             {
-                return Color.FromArgb(LinePenColor);
+                return ColorTranslator.FromWin32((~LinePenColor) & 0xffffff);
             }
         }
 

@@ -75,16 +75,16 @@ namespace DisplayBaseItems
             });
             Assert.Equal(new[]
             {
-                "CreatePen 1 1 00ffff",
+                "CreatePen 1 1 ffff00",
                 "SetROP2 7",
-                "SelectObject pen 1 1 00ffff",
+                "SelectObject pen 1 1 ffff00",
                 "MoveToEx 1 2",
-                "LineTo 3 4 from 1 2 mode 7 pen 1 1 00ffff brush 0",
+                "LineTo 3 4 from 1 2 mode 7 pen 1 1 ffff00 brush 0",
                 "MoveToEx 5 6",
-                "LineTo 7 8 from 5 6 mode 7 pen 1 1 00ffff brush 0",
-                "Polyline 3 1,1 9,2 4,7 mode 7 pen 1 1 00ffff brush 0",
+                "LineTo 7 8 from 5 6 mode 7 pen 1 1 ffff00 brush 0",
+                "Polyline 3 1,1 9,2 4,7 mode 7 pen 1 1 ffff00 brush 0",
                 "SelectObject pen 0 1 000000",
-                "DeleteObject pen 1 1 00ffff",
+                "DeleteObject pen 1 1 ffff00",
             }, trace);
         }
 
@@ -99,8 +99,9 @@ namespace DisplayBaseItems
                 tools.DrawAnXORRectangle(dc, 1, 2, 3, 4);
                 tools.DrawAnXORLine(dc, 1, 2, 3, 4);
             });
-            Assert.Contains("Rectangle 1 2 3 4 mode 7 pen 2 1 edcba9 brush 5", trace);
-            Assert.Contains("LineTo 3 4 from 1 2 mode 7 pen 2 1 edcba9 brush 5", trace);
+            Assert.Contains("Rectangle 1 2 3 4 mode 7 pen 2 1 a9cbed brush 5", trace);
+            Assert.Contains("LineTo 3 4 from 1 2 mode 7 pen 2 1 a9cbed brush 5", trace);
+            Assert.Equal(Color.FromArgb(0x12, 0x34, 0x56), tools.LineColor);
         }
 
         [Fact]
@@ -118,13 +119,13 @@ namespace DisplayBaseItems
             });
             Assert.Equal(new[]
             {
-                "CreatePen 0 1 00ffff",
+                "CreatePen 0 1 ffff00",
                 "SetROP2 7",
-                "SelectObject pen 0 1 00ffff",
+                "SelectObject pen 0 1 ffff00",
                 "MoveToEx 1 2",
-                "LineTo 3 4 from 1 2 mode 7 pen 0 1 00ffff brush 0",
+                "LineTo 3 4 from 1 2 mode 7 pen 0 1 ffff00 brush 0",
                 "SelectObject pen 0 1 000000",
-                "DeleteObject pen 0 1 00ffff",
+                "DeleteObject pen 0 1 ffff00",
             }, trace);
         }
     }
