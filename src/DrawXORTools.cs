@@ -181,8 +181,7 @@ namespace DisplayBaseItems
             oldPen = SelectObject(m_hdc, gdiPen);
             IntPtr oldBrush = SelectObject(m_hdc, GetStockObject(NULL_BRUSH));
 
-            IntPtr RetPtr = new IntPtr(0);
-            MoveToEx(m_hdc, X1, Y1, RetPtr);
+            MoveToEx(m_hdc, X1, Y1, IntPtr.Zero);
             LineTo(m_hdc, X2, Y2);
 
             SelectObject(m_hdc, oldBrush);
@@ -194,18 +193,14 @@ namespace DisplayBaseItems
 
         public void DrawAnXORLineGroup(Graphics dc, int X1, int Y1, int X2, int Y2)
         {
-            IntPtr RetPtr = new IntPtr(0);
-
             // Uses the context and pen set up by StartDrawGroup, so this must be called between
             // StartDrawGroup and EndDrawGroup.
-            MoveToEx(m_hdc, X1, Y1, RetPtr);
+            MoveToEx(m_hdc, X1, Y1, IntPtr.Zero);
             LineTo(m_hdc, X2, Y2);
         }
 
         public void DrawAnXORMultiPointLineGroup(Graphics dc, Point[] thePoints)
         {
-            IntPtr RetPtr = new IntPtr(0);
-
             // Copies into the sequential POINT struct so the array can be passed to Polyline.
             POINT[] points = new POINT[thePoints.Length];
             for (int i = 0; i < thePoints.Length; i++)
